@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LevelItem : MonoBehaviour
+{
+    public Image m_LevelSign;
+    public Image m_LockMask;
+    public Text m_LevelName;
+
+    private Window_Start m_WindowStart;
+
+    public void Init(Window_Start m_WindowStart, LevelName LevelName)
+    {
+    }
+}

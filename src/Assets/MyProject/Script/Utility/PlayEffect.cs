@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class PlayEffect : MonoBehaviour, IPointerClickHandler
+{
+    public string m_EffectName;
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        SoundManager.Instance.PlayEffect(m_EffectName);
+    }
+}
