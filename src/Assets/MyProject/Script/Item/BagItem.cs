@@ -23,6 +23,7 @@ public class BagItem : MonoBehaviour, IDragHandler, IPointerClickHandler
         m_Info = info;
 
         m_Icon.sprite = info.m_Sprite;
+        m_Icon.enabled = true;
 
         gameObject.SetActive(true);
 

@@ -1,4 +1,124 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
+
+/// <summary>
+/// 资源包管理器，异步加载StreamingAssets下的资源包，按名字取出资源
+/// </summary>
+public class AssetBundleManager : MonoBehaviour
+{
+    #region Private Fields
+
+    private static AssetBundleManager m_Instance;
+
+    private Dictionary<AssetBundleNames, AssetBundle> m_AssetBundleDic = new Dictionary<AssetBundleNames, AssetBundle>();
+
+    private int m_LoadingCount;
+
+    #endregion Private Fields
+
+    #region Public Properties
+
+    /// <summary>
+    /// 实例
+    /// </summary>
+    public static AssetBundleManager Instance
+    {
+        get
+        {
+            if (m_Instance == null)
+            {
+                m_Instance = GameManager.Instance.gameObject.AddComponent<AssetBundleManager>();
+            }
+            return m_Instance;
+        }
+    }
+
+    /// <summary>
+    /// 是否还有资源包在加载
+    /// </summary>
+    public bool IsLoadAseetBundle
+    {
+        get { return m_LoadingCount > 0; }
+    }
+
+    #endregion Public Properties
+
+    #region Public Methods
+
+    public void Init()
+    {
+        m_AssetBundleDic.Clear();
+        m_LoadingCount = 0;
+    }
+
+    /// <summary>
+    /// 异步加载资源包
+    /// </summary>
+    public void LoadAssetBundleAsync(AssetBundleNames Name)
+    {
+        m_LoadingCount++;
+        StartCoroutine(LoadAssetBundleCoroutine(Name));
+    }
+
+    /// <summary>
+    /// 从资源包中取出资源
+    /// </summary>
+    public T LoadAsset<T>(AssetBundleNames BundleName, string AssetName) where T : Object
+    {
+        T m_Asset = null;
+        if (m_AssetBundleDic.TryGetValue(BundleName, out var m_AssetBundle) && m_AssetBundle != null)
+        {
+            m_Asset = m_AssetBundle.LoadAsset<T>(AssetName);
+        }
+        if (m_Asset == null)
+        {
+            Debug.LogError(string.Format("资源包{0}中没有资源:{1}", BundleName, AssetName));
+        }
+        return m_Asset;
+    }
+
+    /// <summary>
+    /// 异步取出资源，完成时回调
+    /// </summary>
+    public IEnumerator LoadAssetAsync<T>(AssetBundleNames BundleName, string AssetName, LoadFinishCallBack CallBack) where T : Object
+    {
+        if (!m_AssetBundleDic.TryGetValue(BundleName, out var m_AssetBundle) || m_AssetBundle == null)
+        {
+            Debug.LogError(string.Format("资源包{0}没有加载", BundleName));
+            yield break;
+        }
+        var m_Request = m_AssetBundle.LoadAssetAsync<T>(AssetName);
+        yield return m_Request;
+        if (m_Request.asset == null)
+        {
+            Debug.LogError(string.Format("资源包{0}中没有资源:{1}", BundleName, AssetName));
+            yield break;
+        }
+        CallBack(m_Request.asset);
+    }
+
+    #endregion Public Methods
+
+    #region Private Methods
+
+    private IEnumerator LoadAssetBundleCoroutine(AssetBundleNames Name)
+    {
+        var m_Request = AssetBundle.LoadFromFileAsync(Path.Combine(Application.streamingAssetsPath, Name.ToString()));
+        yield return m_Request;
+        if (m_Request.assetBundle == null)
+        {
+            Debug.LogError("资源包加载失败:" + Name);
+        }
+        m_AssetBundleDic[Name] = m_Request.assetBundle;
+        m_LoadingCount--;
+    }
+
+    #endregion Private Methods
+
+}
+
 
 public enum AssetBundleNames
 {

@@ -30,6 +30,7 @@ public class GameManager : MonoBehaviour
         WindowManager.Instance.Init();
         LevelManager.Instance.Init();
         AdManager.Instance.Init();
+        WindowManager.Instance.OpenWindow<Window_Start>(WindowName.Window_Start);
         GameDataManager.SetHint("L0H0");
         GameDataManager.SetHint("L0H1");
         GameDataManager.SetHint("L1H0");
