@@ -37,7 +37,8 @@ public class PlayFrameBySprites : MonoBehaviour
     /// </summary>
     public void Play()
     {
-        m_Index = m_Timer = 0;
+        m_Index = 0;
+        m_Timer = 0;
         m_Direction = 1;
         m_Playing = m_Sprites.Length > 0;
         if (m_Playing)
