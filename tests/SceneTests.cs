@@ -124,9 +124,9 @@ public class SceneTests
     public void OperationClickNeedsItsItemSelectedAndCanPassTheTapOn()
     {
         var level = Open(LevelName.Level5);
-        var back = Make<OperationClick>(level.transform, 0, 0);
+        var back = Make<OperationClick>(level.transform, 0, 300);
         back.m_OperationName = "Back";
-        var op = Make<OperationClick>(level.transform, 0, 0);
+        var op = Make<OperationClick>(level.transform, 0, 300);
         op.m_SelectItemName = "L5Fan";
         op.m_OperationName = "Op";
         op.m_GetItemNames = new[] { "L4Mouse" };

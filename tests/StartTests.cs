@@ -52,7 +52,7 @@ public class StartTests
         Assert.Contains("26." + Name(25), Host.ScreenText());
         start.Btn_Next(1);
         Harness.Run(0.5f);
-        Assert.Contains(LanguageManager.Instance.GetString(LanguageID.MoreGame).Replace("\\n", "\n"), Host.ScreenText());
+        Assert.Contains(LanguageManager.Instance.GetString(LanguageID.MoreGame), Host.ScreenText());   // the print writes a new line as \\n
         Assert.False(start.m_Next.enabled);
         start.Btn_StartGame();
         Assert.Contains(Host.Log, l => l.Contains(AppConst.MoreGameUrl));

@@ -4,175 +4,138 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+/// <summary>What the host (Player, tests) calls to run the game: frames, reset, the log and the screen's text.</summary>
+public static partial class Host
 {
-    /// <summary>What the host (Player, tests) calls to run the game: frames, reset, the log and the screen's text.</summary>
-    public static partial class Host
+    /// <summary>Simulated seconds per frame.</summary>
+    public static float FrameTime = 0.02f;
+    /// <summary>Raised every frame after Update and coroutines (tweens tick here).</summary>
+    public static event Action Updating;
+    /// <summary>Raised by Reset (stand-ins drop their state).</summary>
+    public static event Action Resetting;
+    /// <summary>Every Debug.Log*/exception line: "Log: msg", "Warning: msg", "Error: msg".</summary>
+    public static readonly List<string> Log = new List<string>();
+    /// <summary>Texts the IMGUI drew in the last frame.</summary>
+    public static readonly List<string> GuiTexts = new List<string>();
+
+    internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
+    internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
+    internal static readonly List<(Object obj, double due)> s_PendingDestroy = new List<(Object, double)>();
+
+    /// <summary>One frame: time, Start, Update, coroutines, Updating, LateUpdate, OnGUI, pending destroys.</summary>
+    public static void Step()
     {
-        /// <summary>Simulated seconds per frame.</summary>
-        public static float FrameTime = 0.02f;
-        /// <summary>Raised every frame after Update and coroutines (tweens tick here).</summary>
-        public static event Action Updating;
-        /// <summary>Raised by Reset (stand-ins drop their state).</summary>
-        public static event Action Resetting;
-        /// <summary>Every Debug.Log*/exception line: "Log: msg", "Warning: msg", "Error: msg".</summary>
-        public static readonly List<string> Log = new List<string>();
-        /// <summary>Texts the IMGUI drew in the last frame.</summary>
-        public static readonly List<string> GuiTexts = new List<string>();
+        Time.Advance(FrameTime);
+        var live = s_Behaviours.ToArray();
+        foreach (var b in live)
+            if (!b.m_Destroyed && !b.m_Started && b.isActiveAndEnabled) { b.m_Started = true; b.Call("Start"); }
+        foreach (var b in live)
+            if (!b.m_Destroyed && b.m_Started && b.isActiveAndEnabled) b.Call("Update");
+        foreach (var c in s_Coroutines.ToArray())
+            if (c.Ready) c.Resume();
+        s_Coroutines.RemoveAll(c => c.m_Done);
+        try { Updating?.Invoke(); } catch (Exception ex) { Debug.LogException(ex); }
+        foreach (var b in s_Behaviours.ToArray())
+            if (!b.m_Destroyed && b.m_Started && b.isActiveAndEnabled) b.Call("LateUpdate");
+        GuiTexts.Clear();
+        foreach (var b in s_Behaviours.ToArray())
+            if (!b.m_Destroyed && b.isActiveAndEnabled) b.Call("OnGUI");
+        FlushDestroys();
+    }
 
-        internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
-        internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        internal static readonly List<AsyncOperation> s_Operations = new List<AsyncOperation>();
-        internal static readonly List<(Object obj, double due)> s_PendingDestroy = new List<(Object, double)>();
+    /// <summary>Steps until `seconds` of unscaled time have passed.</summary>
+    public static void Run(float seconds)
+    {
+        int frames = (int)Math.Ceiling(seconds / FrameTime - 1e-4);
+        for (int i = 0; i < frames; i++) Step();
+    }
 
-        /// <summary>One frame: time, Start, Update, coroutines, Updating, LateUpdate, OnGUI, pending destroys.</summary>
-        public static void Step()
+    /// <summary>OnApplicationPause(paused) to every live behaviour.</summary>
+    public static void ApplicationPause(bool paused)
+    {
+        foreach (var b in s_Behaviours.ToArray())
+            if (!b.m_Destroyed && b.m_GameObject.activeInHierarchy) b.Call("OnApplicationPause", paused, true);
+    }
+
+    /// <summary>For the next test: every scene object is destroyed without callbacks; clock, log, settings back to their start.</summary>
+    public static void Reset()
+    {
+        foreach (var root in GameObject.s_Roots) MarkDestroyed(root);
+        GameObject.s_Roots.Clear();
+        s_Behaviours.Clear();
+        foreach (var c in s_Coroutines) c.Stop();
+        s_Coroutines.Clear();
+        GameObject.s_MakingAssets = false;
+        s_PendingDestroy.Clear();
+        Time.Reset();
+        Log.Clear();
+        GuiTexts.Clear();
+        Random.ResetSeed();
+        Application.ResetDefaults();
+        AssetBundle.s_Loaded.Clear();
+        Resetting?.Invoke();
+    }
+
+    static void MarkDestroyed(GameObject go)
+    {
+        foreach (var g in go.Tree()) { g.m_Destroyed = true; foreach (var c in g.m_Components) c.m_Destroyed = true; }
+    }
+
+    internal static void FlushDestroys()
+    {
+        for (int guard = 0; guard < 100; guard++)
         {
-            Time.Advance(FrameTime);
-            var live = s_Behaviours.ToArray();
-            foreach (var b in live)
-                if (!b.m_Destroyed && !b.m_Started && b.isActiveAndEnabled) { b.m_Started = true; b.Call("Start"); }
-            foreach (var b in live)
-                if (!b.m_Destroyed && b.m_Started && b.isActiveAndEnabled) b.Call("Update");
-            foreach (var c in s_Coroutines.ToArray())
-                if (c.Ready) c.Resume();
-            s_Coroutines.RemoveAll(c => c.m_Done);
-            foreach (var op in s_Operations.ToArray())
-                if (op.Report()) s_Operations.Remove(op);
-            try { Updating?.Invoke(); } catch (Exception ex) { Debug.LogException(ex); }
-            foreach (var b in s_Behaviours.ToArray())
-                if (!b.m_Destroyed && b.m_Started && b.isActiveAndEnabled) b.Call("LateUpdate");
-            GuiTexts.Clear();
-            foreach (var b in s_Behaviours.ToArray())
-                if (!b.m_Destroyed && b.isActiveAndEnabled) b.Call("OnGUI");
-            FlushDestroys();
+            var due = s_PendingDestroy.FindAll(p => p.due <= Time.timeAsDouble + 1e-5);
+            if (due.Count == 0) return;
+            s_PendingDestroy.RemoveAll(due.Contains);
+            foreach (var p in due) DestroyNow(p.obj);
         }
+    }
 
-        /// <summary>Steps until `seconds` of unscaled time have passed.</summary>
-        public static void Run(float seconds)
-        {
-            int frames = (int)Math.Ceiling(seconds / FrameTime - 1e-4);
-            for (int i = 0; i < frames; i++) Step();
-        }
+    /// <summary>OnDisable, OnDestroy, detach, mark destroyed.</summary>
+    internal static void DestroyNow(Object obj)
+    {
+        if (obj is null || obj.m_Destroyed) return;
+        if (obj is Transform) { Debug.LogError("Destroying the transform component is not allowed; destroy the GameObject instead."); return; }
+        var go = obj as GameObject;
+        var bs = go != null ? go.Behaviours() : obj is MonoBehaviour mb ? new List<MonoBehaviour> { mb } : new List<MonoBehaviour>();
+        foreach (var b in bs) if (b.m_OnEnabled) { b.m_OnEnabled = false; b.Call("OnDisable"); }
+        foreach (var b in bs) if (b.m_Awoken && !b.m_Destroyed) b.Call("OnDestroy");
+        foreach (var b in bs) { b.StopAllCoroutines(); s_Behaviours.Remove(b); }
+        if (obj.m_Destroyed) return;
+        if (go != null) { go.transform.Unlink(); MarkDestroyed(go); return; }
+        if (obj is Component c) c.m_GameObject?.m_Components.Remove(c);
+        obj.m_Destroyed = true;
+    }
 
-        /// <summary>OnApplicationPause(paused) to every live behaviour.</summary>
-        public static void ApplicationPause(bool paused)
-        {
-            foreach (var b in s_Behaviours.ToArray())
-                if (!b.m_Destroyed && b.m_GameObject.activeInHierarchy) b.Call("OnApplicationPause", paused, true);
-        }
+    /// <summary>
+    /// The screen as text: active nodes that carry a component of the game's own, indented by nesting (at most 3 deep),
+    /// each followed by the non-empty texts of active, enabled Text components under it; then "GUI:" lines of GuiTexts.
+    /// </summary>
+    public static string ScreenText()
+    {
+        var sb = new StringBuilder();
+        foreach (var root in GameObject.s_Roots.ToArray()) Print(root, 0, null, sb);
+        foreach (var g in GuiTexts) sb.Append("GUI: ").Append(g).Append('\n');
+        return sb.ToString();
+    }
 
-        /// <summary>For the next test: every scene object is destroyed without callbacks; clock, log, settings back to their start.</summary>
-        public static void Reset()
+    static void Print(GameObject go, int depth, StringBuilder line, StringBuilder sb)
+    {
+        if (!go.activeInHierarchy) return;
+        bool own = depth < 3 && go.m_Components.Any(c => !c.m_Destroyed && c.GetType().Assembly != typeof(Object).Assembly);
+        StringBuilder mine = line;
+        if (own)
         {
-            foreach (var root in GameObject.s_Roots.ToArray()) MarkDestroyed(root);
-            GameObject.s_Roots.Clear();
-            s_Behaviours.Clear();
-            foreach (var c in s_Coroutines) c.Stop();
-            s_Coroutines.Clear();
-            s_Operations.Clear();
-            s_PendingDestroy.Clear();
-            Time.Reset();
-            Log.Clear();
-            GuiTexts.Clear();
-            Random.ResetSeed();
-            Application.ResetDefaults();
-            AssetBundle.s_Loaded.Clear();
-            Resetting?.Invoke();
+            mine = new StringBuilder().Append(' ', depth * 2).Append(go.name.Replace("(Clone)", ""));
         }
-
-        static void MarkDestroyed(GameObject go)
-        {
-            go.m_Destroyed = true;
-            foreach (var c in go.m_Components) c.m_Destroyed = true;
-            foreach (var t in go.transform.m_Children) MarkDestroyed(t.gameObject);
-        }
-
-        internal static void FlushDestroys()
-        {
-            for (int guard = 0; guard < 100; guard++)
-            {
-                var due = s_PendingDestroy.Where(p => p.due <= Time.timeAsDouble + 1e-5).ToList();
-                if (due.Count == 0) return;
-                s_PendingDestroy.RemoveAll(p => p.due <= Time.timeAsDouble + 1e-5);
-                foreach (var p in due) DestroyNow(p.obj);
-            }
-        }
-
-        /// <summary>OnDisable, OnDestroy, detach, mark destroyed.</summary>
-        internal static void DestroyNow(Object obj)
-        {
-            if (obj is null || obj.m_Destroyed) return;
-            if (obj is Transform) { Debug.LogError("Destroying the transform component is not allowed; destroy the GameObject instead."); return; }
-            if (obj is GameObject go)
-            {
-                var all = new List<GameObject>();
-                Collect(go, all);
-                var bs = all.SelectMany(g => g.m_Components.OfType<MonoBehaviour>()).ToList();
-                foreach (var b in bs) if (b.m_OnEnabled) { b.m_OnEnabled = false; b.Call("OnDisable"); }
-                foreach (var b in bs) if (b.m_Awoken && !b.m_Destroyed) b.Call("OnDestroy");
-                if (!go.m_Destroyed) go.transform.Unlink();
-                foreach (var g in all)
-                {
-                    g.m_Destroyed = true;
-                    foreach (var c in g.m_Components) c.m_Destroyed = true;
-                }
-                foreach (var b in bs) Forget(b);
-            }
-            else if (obj is Component c)
-            {
-                if (c is MonoBehaviour b)
-                {
-                    if (b.m_OnEnabled) { b.m_OnEnabled = false; b.Call("OnDisable"); }
-                    if (b.m_Awoken) b.Call("OnDestroy");
-                    Forget(b);
-                }
-                c.m_GameObject?.m_Components.Remove(c);
-                c.m_Destroyed = true;
-            }
-            else obj.m_Destroyed = true;
-        }
-
-        static void Collect(GameObject go, List<GameObject> all)
-        {
-            all.Add(go);
-            foreach (var t in go.transform.m_Children) Collect(t.gameObject, all);
-        }
-
-        static void Forget(MonoBehaviour b)
-        {
-            b.m_Destroyed = true;
-            b.StopAllCoroutines();
-            s_Behaviours.Remove(b);
-        }
-
-        /// <summary>
-        /// The screen as text: active nodes that carry a component of the game's own, indented by nesting (at most 3 deep),
-        /// each followed by the non-empty texts of active, enabled Text components under it; then "GUI:" lines of GuiTexts.
-        /// </summary>
-        public static string ScreenText()
-        {
-            var sb = new StringBuilder();
-            foreach (var root in GameObject.s_Roots.ToArray()) Print(root, 0, null, sb);
-            foreach (var g in GuiTexts) sb.Append("GUI: ").Append(g).Append('\n');
-            return sb.ToString();
-        }
-
-        static void Print(GameObject go, int depth, StringBuilder line, StringBuilder sb)
-        {
-            if (!go.activeInHierarchy) return;
-            bool own = depth < 3 && go.m_Components.Any(c => !c.m_Destroyed && c.GetType().Assembly != typeof(Object).Assembly);
-            StringBuilder mine = line;
-            if (own)
-            {
-                mine = new StringBuilder().Append(' ', depth * 2).Append(go.name.Replace("(Clone)", ""));
-            }
-            foreach (var c in go.m_Components)
-                if (c is UI.Text t && t.enabled && !string.IsNullOrEmpty(t.text) && mine != null)
-                    mine.Append(" \"").Append(t.text.Replace("\n", "\\n")).Append('"');
-            int at = sb.Length;
-            foreach (var child in go.transform.m_Children.ToArray()) Print(child.gameObject, own ? depth + 1 : depth, mine, sb);
-            if (own) sb.Insert(at, mine.Append('\n').ToString());
-        }
+        foreach (var c in go.m_Components)
+            if (c is UI.Text t && t.enabled && !string.IsNullOrEmpty(t.text) && mine != null)
+                mine.Append(" \"").Append(t.text.Replace("\n", "\\n")).Append('"');
+        int at = sb.Length;
+        foreach (var child in go.transform.m_Children.ToArray()) Print(child.gameObject, own ? depth + 1 : depth, mine, sb);
+        if (own) sb.Insert(at, mine.Append('\n').ToString());
     }
 }

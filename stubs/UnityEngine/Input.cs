@@ -68,7 +68,7 @@ namespace UnityEngine
             Vector3 pos = rect.position, scale = rect.lossyScale;
             Vector2 size = rect.sizeDelta;
             float hw = Math.Abs(size.x * scale.x) / 2, hh = Math.Abs(size.y * scale.y) / 2;
-            return screenPoint.x >= pos.x - hw && screenPoint.x <= pos.x + hw && screenPoint.y >= pos.y - hh && screenPoint.y <= pos.y + hh;
+            return screenPoint.x >= pos.x - hw && screenPoint.x < pos.x + hw && screenPoint.y >= pos.y - hh && screenPoint.y < pos.y + hh; // half-open, as Rect.Contains
         }
 
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
