@@ -15,6 +15,22 @@ public class WindowTests
     }
 
     [Fact]
+    public void EveryWindowOpensOnItsLayerAndCloses()
+    {
+        Harness.StartGame();
+        Harness.StartLevel(LevelName.Level1);
+        foreach (WindowName name in System.Enum.GetValues(typeof(WindowName)))
+        {
+            var window = WindowManager.Instance.OpenWindow<WindowBase>(name);
+            Assert.True(Harness.IsOpen(name), name.ToString());
+            Assert.Same(UIRoot.Instance.m_WindowPanels[(int)window.m_Depth], window.transform.parent);
+            WindowManager.Instance.CloseWindow(name);
+            Assert.False(Harness.IsOpen(name), name.ToString());
+        }
+        Assert.Empty(Harness.Errors);
+    }
+
+    [Fact]
     public void FreeHintsShowTheirTextsAndPage()
     {
         Harness.StartGame();
