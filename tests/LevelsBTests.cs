@@ -28,6 +28,7 @@ public class LevelsBTests
     public void Level14_HomePhotoInTheScrollAndNoMessWins()
     {
         var level = Open<Level14>(LevelName.Level14);
+        Assert.False(level.m_Photos[0].enabled);
         Use("L14Camera", "SetL14Camera");        // the dog is still at home
         Harness.Do("ScrollDown");
         Use("L14Photo1", "ScrollClick");
@@ -90,7 +91,8 @@ public class LevelsBTests
     [Fact]
     public void Level19_TheTalismanFromTheSlateWins()
     {
-        Open<Level19>(LevelName.Level19);
+        var level = Open<Level19>(LevelName.Level19);
+        Assert.DoesNotContain(level.m_Slates[..4], s => s.enabled);
         foreach (var item in new[] { "L19Knife", "L19Cloth", "L19Time" }) Use(item, "SlateClick");
         Harness.Run(1.5f);
         Harness.Do("SlateClick");
@@ -102,7 +104,7 @@ public class LevelsBTests
     [Fact]
     public void Level20_TheKeyWins()
     {
-        Open<Level20>(LevelName.Level20);
+        Assert.False(Open<Level20>(LevelName.Level20).m_SpriteBed[1].enabled);
         Use("L20Key", "SetL20Key");
         Ends(8f, true);
     }
@@ -129,7 +131,8 @@ public class LevelsBTests
     [Fact]
     public void Level23_TheCrownFromTheSecondEggWins()
     {
-        Open<Level23>(LevelName.Level23);
+        var level = Open<Level23>(LevelName.Level23);
+        Assert.False(level.m_Birds[1].enabled);
         Use("L23Egg2", "RoleAClick");
         Harness.Run(2.5f);
         Harness.Do("RoleAClick");
@@ -161,9 +164,11 @@ public class LevelsBTests
     [Fact]
     public void Level26_TapePlugShelfThenFinishEndsInTheLateResult()
     {
-        Open<Level26>(LevelName.Level26);
+        var level = Open<Level26>(LevelName.Level26);
         foreach (var item in new[] { "L26Tape", "L26Plug", "L26Shelf" }) Use(item, "Set" + item);
-        Harness.Run(19f);
+        Harness.Run(19f);                       // FinalText's three parts, the first two without their last character
+        Assert.Equal("Thank you for playing all the way", level.m_Texts[0].text);
+        Assert.Equal("See you in our next game!", level.m_Texts[2].text);
         Harness.Do("Btn_Finish");
         Ends(1f, true);
         Assert.True(Harness.Result().m_SpecialGo[1].activeSelf);
