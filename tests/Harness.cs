@@ -36,7 +36,28 @@ public static class Harness
         return LevelManager.Instance.m_LevelNow;
     }
 
+    public static T Open<T>(LevelName name) where T : LevelBase
+    {
+        StartGame();
+        return (T)StartLevel(name);
+    }
+
     public static void Run(float seconds) => Host.Run(seconds);
+
+    /// <summary>The scene's OperationClick with m_SelectItemName: the item is selected, then the handler is sent.</summary>
+    public static void Use(string item, string handler)
+    {
+        Select(item);
+        Do(handler);
+    }
+
+    /// <summary>Runs the level on and checks it ended, won or lost, with no error logged.</summary>
+    public static void Ends(float seconds, bool won)
+    {
+        Run(seconds);
+        Assert.True(Errors.Length == 0, string.Join("\n", Errors));
+        Assert.True(won ? Won : Lost, Host.ScreenText());
+    }
 
     public static Window_Bag Bag => Win<Window_Bag>(WindowName.Window_Bag);
 

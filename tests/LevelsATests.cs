@@ -1,30 +1,11 @@
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 // Job 3 (levels 0-12): each level played to its win through its own handlers, sent as the scene's
 // operations send them (the item selected in the bag first), and its losses. The L3Phone pop: SceneTests.
 public class LevelsATests
 {
-    static T Open<T>(LevelName name) where T : LevelBase
-    {
-        Harness.StartGame();
-        return (T)Harness.StartLevel(name);
-    }
-
-    /// <summary>The scene's OperationClick with m_SelectItemName: the item is selected, then the handler is sent.</summary>
-    static void Use(string item, string handler)
-    {
-        Harness.Select(item);
-        Harness.Do(handler);
-    }
-
-    static void Ends(float seconds, bool won)
-    {
-        Harness.Run(seconds);
-        Assert.True(Harness.Errors.Length == 0, string.Join("\n", Harness.Errors));
-        Assert.True(won ? Harness.Won : Harness.Lost, Host.ScreenText());
-    }
-
     [Fact]
     public void Level1_TheSpeakerByThePhoneWins()
     {

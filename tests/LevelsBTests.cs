@@ -1,29 +1,11 @@
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 // Job 3 (levels 13-25): each level played to its win (Level25's and Level26's special endings) through its own
 // handlers, sent as the scene's operations send them (the item selected in the bag first), and its losses.
 public class LevelsBTests
 {
-    static T Open<T>(LevelName name) where T : LevelBase
-    {
-        Harness.StartGame();
-        return (T)Harness.StartLevel(name);
-    }
-
-    static void Use(string item, string handler)
-    {
-        Harness.Select(item);
-        Harness.Do(handler);
-    }
-
-    static void Ends(float seconds, bool won)
-    {
-        Harness.Run(seconds);
-        Assert.True(Harness.Errors.Length == 0, string.Join("\n", Harness.Errors));
-        Assert.True(won ? Harness.Won : Harness.Lost, Host.ScreenText());
-    }
-
     [Fact]
     public void Level14_HomePhotoInTheScrollAndNoMessWins()
     {
