@@ -9,7 +9,6 @@ namespace UnityEngine.Advertisements
     public class ShowOptions
     {
         public Action<ShowResult> resultCallback { get; set; }
-        public string gamerSid { get; set; }
     }
 
     /// <summary>IsReady is false unless Host.SetAdReady made the placement ready. Show "plays" the video and reports
@@ -22,27 +21,13 @@ namespace UnityEngine.Advertisements
         static Advertisement()
         {
             Host.Updating += Deliver;
-            Host.Resetting += () => { s_Ready.Clear(); s_Pending.Clear(); isInitialized = false; testMode = false; };
+            Host.Resetting += () => { s_Ready.Clear(); s_Pending.Clear(); };
         }
 
-        public static bool isInitialized { get; private set; }
-        public static bool isSupported => true;
-        public static bool isShowing => s_Pending.Count > 0;
-        public static bool testMode { get; private set; }
+        public static void Initialize(string gameId) { }
 
-        public static void Initialize(string gameId) => Initialize(gameId, false);
-        public static void Initialize(string gameId, bool testMode)
-        {
-            isInitialized = true;
-            Advertisement.testMode = testMode;
-        }
-
-        public static bool IsReady() => IsReady("");
         public static bool IsReady(string placementId) => s_Ready.Contains(placementId ?? "");
 
-        public static void Show() => Show("", null);
-        public static void Show(string placementId) => Show(placementId, null);
-        public static void Show(ShowOptions showOptions) => Show("", showOptions);
         public static void Show(string placementId, ShowOptions showOptions)
         {
             var result = IsReady(placementId) ? ShowResult.Finished : ShowResult.Failed;

@@ -7,12 +7,8 @@ namespace UnityEngine
     {
         public string name { get; set; }
         public float speed { get; set; } = 1f;
-        public float time { get; set; }
         public float normalizedTime { get; set; }
         public float length { get; set; } = 1f;
-        public float weight { get; set; } = 1f;
-        public bool enabled { get; set; }
-        public AnimationClip clip { get; internal set; }
     }
 
     /// <summary>Keeps its clip and the clip's states. Play marks it playing for one clip length of game time (blank clips: 1 s), or until Stop.</summary>
@@ -23,7 +19,6 @@ namespace UnityEngine
         float m_PlayStart;
 
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
 
         public AnimationState this[string name] => State(name);
 
@@ -33,41 +28,29 @@ namespace UnityEngine
             if (!m_States.TryGetValue(name, out var s))
             {
                 var c = clip != null && clip.name == name ? clip : null;
-                m_States[name] = s = new AnimationState { name = name, clip = c, length = c != null ? c.length : 1f };
+                m_States[name] = s = new AnimationState { name = name, length = c != null ? c.length : 1f };
             }
             return s;
         }
 
         public bool isPlaying => m_Playing != null && Time.time - m_PlayStart < m_Playing.length / System.Math.Max(System.Math.Abs(m_Playing.speed), 0.0001f);
-        public bool IsPlaying(string name) => isPlaying && m_Playing.name == name;
 
         public bool Play() => clip != null && Play(clip.name);
         public bool Play(string animation)
         {
             m_Playing = State(animation);
-            m_Playing.enabled = true;
             m_PlayStart = Time.time;
             return true;
         }
-        public void Stop() { if (m_Playing != null) m_Playing.enabled = false; m_Playing = null; }
-        public void Stop(string name) { if (m_Playing != null && m_Playing.name == name) Stop(); }
-        public void Rewind() { foreach (var s in m_States.Values) s.time = s.normalizedTime = 0; }
+        public void Stop() { m_Playing = null; }
     }
 
     /// <summary>Shows no particles: playing / stopped state only (plays from the start, as playOnAwake does by default).</summary>
     public class ParticleSystem : Component
     {
-        bool m_Playing = true, m_Paused;
-        public bool isPlaying => m_Playing && !m_Paused;
-        public bool isPaused => m_Paused;
-        public bool isStopped => !m_Playing;
-        public void Play() => Play(true);
-        public void Play(bool withChildren) { m_Playing = true; m_Paused = false; }
-        public void Stop() => Stop(true);
-        public void Stop(bool withChildren) { m_Playing = false; m_Paused = false; }
-        public void Pause() => Pause(true);
-        public void Pause(bool withChildren) { m_Paused = m_Playing; }
-        public void Clear() => Clear(true);
-        public void Clear(bool withChildren) { }
+        bool m_Playing = true;
+        public bool isPlaying => m_Playing;
+        public void Play() { m_Playing = true; }
+        public void Stop() { m_Playing = false; }
     }
 }

@@ -20,19 +20,16 @@ public class TextAsset : Object
 /// <summary>A bundle is a folder: `name.json`/`name.txt` files are text assets or prefabs; art is blank.</summary>
 public class AssetBundle : Object
 {
-    internal static readonly List<AssetBundle> s_Loaded = new List<AssetBundle>();
     readonly string m_Folder;
     readonly Dictionary<(string, Type), Object> m_Cache = new Dictionary<(string, Type), Object>();
 
     AssetBundle(string folder) { m_Folder = folder; m_Name = Path.GetFileName(folder.TrimEnd('/', '\\')); }
 
-    public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest(LoadFromFile(path));
-    public static AssetBundle LoadFromFile(string path)
+    public static AssetBundleCreateRequest LoadFromFileAsync(string path)
     {
-        if (!Directory.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
-        var b = new AssetBundle(path);
-        s_Loaded.Add(b);
-        return b;
+        bool found = Directory.Exists(path);
+        if (!found) Debug.LogError("Unable to open archive file: " + path);
+        return new AssetBundleCreateRequest(found ? new AssetBundle(path) : null);
     }
 
     public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
@@ -50,14 +47,6 @@ public class AssetBundle : Object
     public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object => LoadAssetAsync(name, typeof(T));
     public AssetBundleRequest LoadAssetAsync(string name, Type type) => new AssetBundleRequest(LoadAsset(name, type));
 
-
-    public void Unload(bool unloadAllLoadedObjects)
-    {
-        if (unloadAllLoadedObjects) foreach (var o in m_Cache.Values) Host.DestroyNow(o);
-        m_Cache.Clear();
-        s_Loaded.Remove(this);
-        m_Destroyed = true;
-    }
 
     string File(string name)
     {

@@ -123,7 +123,6 @@ public class Transform : Component
 
     IList Siblings => m_Parent != null ? m_Parent.m_Children : (IList)GameObject.s_Roots;
     object Me => m_Parent != null ? this : m_GameObject;
-    public int GetSiblingIndex() => Siblings.IndexOf(Me);
     public void SetSiblingIndex(int index)
     {
         var s = Siblings;
@@ -132,7 +131,6 @@ public class Transform : Component
         s.Insert(Math.Clamp(index, 0, s.Count), Me);
     }
     public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-    public void SetAsFirstSibling() => SetSiblingIndex(0);
 }
 
 /// <summary>UI transform: anchors and pivot centred, so anchoredPosition is the local position's x and y.</summary>

@@ -103,5 +103,4 @@ public class AsyncOperation : YieldInstruction
 {
     readonly int m_DoneFrame = Time.frameCount + 1;
     public bool isDone => Time.frameCount >= m_DoneFrame;
-    public float progress => isDone ? 1f : 0f;
 }

@@ -74,7 +74,6 @@ public static partial class Host
         GuiTexts.Clear();
         Random.ResetSeed();
         Application.ResetDefaults();
-        AssetBundle.s_Loaded.Clear();
         Resetting?.Invoke();
     }
 

@@ -45,9 +45,6 @@ namespace UnityEngine
                 return s_Main;
             }
         }
-        public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
-        public Color backgroundColor { get; set; } = Color.black;
     }
 
     public static class RectTransformUtility
@@ -60,9 +57,7 @@ namespace UnityEngine
             return true;
         }
 
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => RectangleContainsScreenPoint(rect, screenPoint, null);
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
         {
             if (rect == null) return false;
             Vector3 pos = rect.position, scale = rect.lossyScale;

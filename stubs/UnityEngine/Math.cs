@@ -121,7 +121,6 @@ public struct Color
     public static Color green => new Color(0, 1, 0);
     public static Color yellow => new Color(1, 0.92f, 0.016f);
     public static Color grey => new Color(0.5f, 0.5f, 0.5f);
-    public static Color gray => grey;
     public static Color clear => new Color(0, 0, 0, 0);
     public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t); }
     public static Color operator *(Color x, float d) => new Color(x.r * d, x.g * d, x.b * d, x.a * d);
@@ -151,19 +150,16 @@ public static class Mathf
     public static float Max(float a, float b) => a > b ? a : b;
     public static int Max(int a, int b) => a > b ? a : b;
     public static float Abs(float v) => MathF.Abs(v);
-    public static int RoundToInt(float v) => (int)MathF.Round(v);
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     public static float Repeat(float t, float length) => Clamp(t - MathF.Floor(t / length) * length, 0f, length);
     public static float DeltaAngle(float a, float b) { float d = Repeat(b - a, 360f); return d > 180f ? d - 360f : d; }
-    public static bool Approximately(float a, float b) => MathF.Abs(b - a) < MathF.Max(1e-6f * MathF.Max(MathF.Abs(a), MathF.Abs(b)), 1e-6f);
 }
 
 /// <summary>Seeded, repeatable random numbers (the seed goes back to its start on Host.Reset).</summary>
 public static class Random
 {
     static System.Random s_Rng = new System.Random(12345);
-    public static void InitState(int seed) => s_Rng = new System.Random(seed);
-    internal static void ResetSeed() => InitState(12345);
+    internal static void ResetSeed() => s_Rng = new System.Random(12345);
     public static float value => (float)s_Rng.NextDouble();
     /// <summary>Integer in [min, max): max excluded.</summary>
     public static int Range(int min, int max) => max <= min ? min : s_Rng.Next(min, max);

@@ -27,7 +27,6 @@ public class Object
         if (obj is null) return;
         Host.s_PendingDestroy.Add((obj, Time.timeAsDouble + t));
     }
-    public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj);
 
     public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
     public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent, false);
