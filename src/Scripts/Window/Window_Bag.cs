@@ -50,8 +50,7 @@ public class Window_Bag : WindowBase
             return;
         }
         //松手后结束拖动
-        m_IsDraged = m_IsDragItemNow = false;
-        m_DragIcon.enabled = false;
+        DragEnd();
     }
 
     /// <summary>
@@ -95,8 +94,7 @@ public class Window_Bag : WindowBase
     public void ClearBag()
     {
         UseItem(false);
-        m_IsDraged = m_IsDragItemNow = false;
-        m_DragIcon.enabled = false;
+        DragEnd();
         for (int i = m_BusyItems.Count - 1; i >= 0; i--)
         {
             m_BusyItems[i].Clear();
@@ -161,6 +159,12 @@ public class Window_Bag : WindowBase
         m_DragIcon.sprite = Item.m_Info.m_Sprite;
         m_DragIcon.enabled = true;
         m_DragIcon.rectTransform.position = Input.mousePosition;
+    }
+
+    private void DragEnd()
+    {
+        m_IsDraged = m_IsDragItemNow = false;
+        m_DragIcon.enabled = false;
     }
 
     private BagItem FindItem(string ItemName)
