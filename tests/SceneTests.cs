@@ -257,7 +257,7 @@ public class SceneTests
         var level = Open(LevelName.Level5);
         var panel = Make<PanelBase>(level.transform, 0, 0);
         panel.gameObject.SetActive(false);
-        panel.m_IsDrakOpenClose[0] = true;
+        panel.m_IsDrakOpenClose[0] = true;   // {true, false}: opens through the dark, closes at once
         panel.Btn_Open();
         Assert.True(UIRoot.Instance.m_LoadingBg.raycastTarget);
         Assert.False(panel.gameObject.activeSelf);
@@ -267,6 +267,15 @@ public class SceneTests
         Assert.False(UIRoot.Instance.m_LoadingBg.raycastTarget);
         Assert.Equal(0f, UIRoot.Instance.m_LoadingBg.color.a, 2);
         LevelManager.Instance.ClosePanel();
+        Assert.False(panel.gameObject.activeSelf);
+
+        panel.m_IsDrakOpenClose[0] = false;
+        panel.m_IsDrakOpenClose[1] = true;   // {false, true}: opens at once, closes through the dark
+        panel.Btn_Open();
+        Assert.True(panel.gameObject.activeSelf);
+        LevelManager.Instance.ClosePanel();
+        Assert.True(UIRoot.Instance.m_LoadingBg.raycastTarget);
+        Assert.True(panel.gameObject.activeSelf);
         Harness.Run(0.6f);
         Assert.False(panel.gameObject.activeSelf);
 

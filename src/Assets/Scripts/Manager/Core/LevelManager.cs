@@ -137,7 +137,7 @@ public class LevelManager : MonoBehaviour
     {
         var PanelBase = m_PanelCloseStacks.Pop();
 
-        if (PanelBase.m_IsDrakOpenClose[0])
+        if (PanelBase.m_IsDrakOpenClose[1])
         {
             UIRoot.Instance.ShowBlack(false, () =>
             {
