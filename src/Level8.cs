@@ -25,6 +25,12 @@ public class Level8 : LevelBase
     void OnDisable()
     {
         m_Tweener.Kill(false);
+        m_RoleBHand.rectTransform.DOKill(false);
+        m_RoleAHand.rectTransform.DOKill(false);
+        for (int i = 0; i < m_XiaoQiang.Length; i++)
+        {
+            m_XiaoQiang[i].rectTransform.DOKill(false);
+        }
     }
 
     void OnEnable()

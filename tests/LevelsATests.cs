@@ -1,3 +1,4 @@
+using DG.Tweening;
 using UnityEngine;
 using Xunit;
 using static Harness;
@@ -128,6 +129,14 @@ public class LevelsATests
         Use("L8Mouse", "GroundClick");
         Use("L8Cat", "GroundClick");
         Ends(12f, false);
+    }
+
+    [Fact]
+    public void Level8_DisabledStopsItsEndlessLoops()
+    {
+        var level = Open<Level8>(LevelName.Level8);
+        level.gameObject.SetActive(false);
+        Assert.Equal(0, level.m_RoleAHand.rectTransform.DOKill() + level.m_XiaoQiang[0].rectTransform.DOKill());
     }
 
     [Fact]

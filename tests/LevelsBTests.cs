@@ -1,3 +1,4 @@
+using DG.Tweening;
 using UnityEngine;
 using Xunit;
 using static Harness;
@@ -30,6 +31,14 @@ public class LevelsBTests
         Harness.Run(4f);
         Use("L15Key", "SetL15Key");
         Ends(3f, true);
+    }
+
+    [Fact]
+    public void Level15_DisabledStopsTheSwimming()
+    {
+        var level = Open<Level15>(LevelName.Level15);
+        level.gameObject.SetActive(false);
+        Assert.Equal(0, level.m_SwimTrans.DOKill());
     }
 
     [Fact]

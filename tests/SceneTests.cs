@@ -182,7 +182,7 @@ public class SceneTests
         Assert.Equal(1f, op.m_Anim["door"].speed);
         op.OnPointerClick(null);
         Assert.Equal(-1f, op.m_Anim["door"].speed);
-        Assert.Equal(new[] { "OpBackward", "Op:", "OpForward", "Op:", "OpForward", "Op:" }, probe.Calls);
+        Assert.Equal(new[] { "OpBackward", "Op:", "OpForward", "Op:", "OpBackward", "Op:" }, probe.Calls);
     }
 
     [Fact]
@@ -205,6 +205,10 @@ public class SceneTests
         Assert.Equal(new Vector2(300, 300), ((RectTransform)op.transform).anchoredPosition);
         Assert.Equal(new[] { "OpReverse", "Op0" }, probe.Calls);
         Assert.Equal(0f, hidden.color.a);
+        op.m_SelectItemName = "L5FireCracker";  // a later drag without the item selected doesn't move it
+        Host.Drag(At(op), At(op) + new Vector2(-100, 0));
+        Assert.Equal(new Vector2(300, 300), ((RectTransform)op.transform).anchoredPosition);
+        Assert.Equal(new[] { "OpReverse", "Op0" }, probe.Calls);
     }
 
     [Fact]

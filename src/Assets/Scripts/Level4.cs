@@ -23,6 +23,9 @@ public class Level4 : LevelBase
     void OnDisable()
     {
         m_Tweener.Kill();
+        m_ShowerWater.rectTransform.DOKill();
+        m_Trembles[0].rectTransform.DOKill();
+        m_Trembles[1].rectTransform.DOKill();
     }
 
     void OnEnable()

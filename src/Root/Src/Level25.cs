@@ -89,6 +89,7 @@ public class Level25 : LevelBase
                     win.CheatSuccess();
                 });
             });
+            m_Tweener.Kill();
             m_Tweener = DOTween.Sequence().AppendCallback(() =>
             {
                 m_Ball.enabled = m_Drawer.enabled = true;

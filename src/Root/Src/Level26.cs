@@ -18,6 +18,12 @@ public class Level26 : LevelBase
     bool m_SetShelf;
     bool m_SetTape;
 
+    private void OnDisable()
+    {
+        m_Shower.DOKill();
+        m_Fire.DOKill();
+    }
+
     private void OnEnable()
     {
         m_Shower.DOShakeScale(1, 0.1f, 5).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);

@@ -16,6 +16,7 @@ public class Level14 : LevelBase
 
     private void OnDisable() {
         m_Tweener.Kill(false);
+        m_ScrollTweener.Kill(false);
     }
 
     private void OnEnable() {

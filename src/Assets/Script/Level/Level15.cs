@@ -16,6 +16,7 @@ public class Level15 : LevelBase
     private void OnDisable() {
         m_Water.rectTransform.DOKill();
         m_MouseTrans[0].DOKill();
+        m_SwimTrans.DOKill();
     }
 
     private void OnEnable() {

@@ -7,7 +7,7 @@ public class LockClickBase : LockBase
     public Text m_Text;
     public string[] m_Keys;
 
-    protected string m_MyKey;
+    protected string m_MyKey = string.Empty;
     protected int m_MaxLength;
 
     public override void Init(params object[] paramters)

@@ -16,6 +16,14 @@ public class Level20 : LevelBase
     private Sequence m_Tweener;
 
     /// <summary>
+    /// 关卡关闭
+    /// </summary>
+    private void OnDisable()
+    {
+        m_Tweener.Kill();
+    }
+
+    /// <summary>
     /// 关卡开启
     /// </summary>
     private void OnEnable()

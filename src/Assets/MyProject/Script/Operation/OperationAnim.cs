@@ -23,7 +23,7 @@ public class OperationAnim : OperationClick
 
                 m_Anim[m_Anim.clip.name].speed = -1;
 
-                LevelManager.Instance.m_LevelNow.SendMessage(m_OperationName + "Forward", null, SendMessageOptions.DontRequireReceiver);
+                LevelManager.Instance.m_LevelNow.SendMessage(m_OperationName + "Backward", null, SendMessageOptions.DontRequireReceiver);
             }
             else
             {

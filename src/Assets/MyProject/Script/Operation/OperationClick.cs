@@ -63,6 +63,9 @@ public class OperationClick : OperationBase, IPointerClickHandler, IDropHandler
         System.Collections.Generic.List<RaycastResult> results = new System.Collections.Generic.List<RaycastResult>();
         EventSystem.current.RaycastAll(eventData, results);
 
-        ExecuteEvents.Execute(results[1].gameObject, eventData, function);
+        if (results.Count > 1)
+        {
+            ExecuteEvents.Execute(results[1].gameObject, eventData, function);
+        }
     }
 }

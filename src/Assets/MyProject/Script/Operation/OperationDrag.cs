@@ -78,6 +78,7 @@ public class OperationDrag : OperationBase, IDragHandler, IBeginDragHandler, IEn
         {
             return;
         }
+        m_StartDrag = false;
 
         if (ChargeSuccess())
         {

@@ -48,6 +48,7 @@ public class LanguageManager
         string m_Result = string.Empty;
         if (!m_LanguageDic.TryGetValue(ID, out m_Result))
         {
+            m_Result = string.Empty;
             Debug.LogError(string.Format("ID = {0} Language Not Found", ID));
         }
         return m_Result;
@@ -58,6 +59,7 @@ public class LanguageManager
         string m_Result = string.Empty;
         if (!m_LanguageDic.TryGetValue(((int)LanguageID).ToString(), out m_Result))
         {
+            m_Result = string.Empty;
             Debug.LogError(string.Format("ID = {0} Language Not Found", ((int)LanguageID).ToString()));
         }
         return m_Result;

@@ -17,6 +17,11 @@ public class Level2 : LevelBase
     private void OnDisable()
     {
         m_Tweener.Kill();
+        for (int i = 0; i < m_Tweeners.Count; i++)
+        {
+            m_Tweeners[i].Kill();
+        }
+        m_Tweeners.Clear();
     }
     private void OnEnable()
     {
@@ -92,7 +97,7 @@ public class Level2 : LevelBase
         m_Signs[1].enabled = true;
         m_Atmospheres[0].DOFade(0f, 5f);
         m_Atmospheres[1].DOFade(0f, 5f);
-        DOTween.Sequence().Append(
+        m_Tweeners.Add(DOTween.Sequence().Append(
             m_Winds[1].DOFillAmount(1f, 0.25f)).AppendCallback(() =>
             {
                 m_Winds[1].fillOrigin = 0;
@@ -100,7 +105,7 @@ public class Level2 : LevelBase
             m_Winds[1].DOFillAmount(0.0f, 0.25f)).AppendInterval(0.5f).AppendCallback(() =>
             {
                 m_Winds[1].fillOrigin = 1;
-            }).SetLoops(-1);
+            }).SetLoops(-1));
         CoroutineManager.Instance.DelayTime(1f, () =>
         {
             m_RolaAFaces[0].enabled = false;

@@ -22,6 +22,11 @@ public class Level16 : LevelBase
     private bool m_SetSoil = false;
     private Sequence m_Tweener;
 
+    private void OnDisable()
+    {
+        m_Tweener.Kill();
+    }
+
     private void OnEnable()
     {
         m_Tweener = DOTween.Sequence().Append(m_MFZ.DOFade(1, 1).SetLoops(2, LoopType.Yoyo)).Insert(0,
