@@ -132,19 +132,19 @@ public class Level19 : LevelBase
         {
             bag.UseItem(true);
             m_Slates[0].enabled = true;
-            ChargeSlate();
+            CheckSlate();
         }
         else if (bag.IsSelect("L19Cloth"))
         {
             bag.UseItem(true);
             m_Slates[1].enabled = true;
-            ChargeSlate();
+            CheckSlate();
         }
         else if (bag.IsSelect("L19Time"))
         {
             bag.UseItem(true);
             m_Slates[2].enabled = true;
-            ChargeSlate();
+            CheckSlate();
         }
         else if (m_Slates[3].enabled)
         {
@@ -155,7 +155,7 @@ public class Level19 : LevelBase
         }
     }
 
-    void ChargeSlate()
+    void CheckSlate()
     {
         if (m_Slates[0].enabled && m_Slates[1].enabled && m_Slates[2].enabled)
         {

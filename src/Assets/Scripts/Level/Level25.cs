@@ -85,8 +85,7 @@ public class Level25 : LevelBase
             {
                 UIRoot.Instance.CaptureShare(() =>
                 {
-                    var win = WindowManager.Instance.OpenWindow<Window_Result>(WindowName.Window_Result);
-                    win.CheatSuccess();
+                    WindowManager.Instance.OpenWindow<Window_Result>(WindowName.Window_Result).CheatSuccess();
                 });
             });
             m_Tweener.Kill();
@@ -109,8 +108,7 @@ public class Level25 : LevelBase
                     m_RoleD[2].GetComponent<Image>().enabled = true;
                 }).AppendInterval(0.25f).AppendCallback(() =>
                 {
-                    Image role = m_RoleD[2].GetComponent<Image>();
-                    m_Faces[0].enabled = m_Drawer.enabled = role.enabled = false;
+                    m_Faces[0].enabled = m_Drawer.enabled = m_RoleD[2].GetComponent<Image>().enabled = false;
                     m_Faces[2].enabled = true;
                     m_Monitors[2].enabled = m_Monitors[1].enabled = m_Monitors[0].enabled = true;
                     m_Monitors[2].rectTransform.DORotate(Vector3.zero, 0.25f).OnComplete(() =>

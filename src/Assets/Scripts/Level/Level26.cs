@@ -33,22 +33,22 @@ public class Level26 : LevelBase
     public void SetL26Tape()
     {
         m_SetTape = true;
-        ChargeFinish();
+        CheckFinish();
     }
 
     public void SetL26Plug()
     {
         m_SetPlug = true;
-        ChargeFinish();
+        CheckFinish();
     }
 
     public void SetL26Shelf()
     {
         m_SetShelf = true;
-        ChargeFinish();
+        CheckFinish();
     }
 
-    public void ChargeFinish()
+    public void CheckFinish()
     {
         if (m_SetTape && m_SetPlug && m_SetShelf)
         {

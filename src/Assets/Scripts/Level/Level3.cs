@@ -70,7 +70,7 @@ public class Level3 : LevelBase
 
         m_MusicEffects[0].enabled = false;
         m_MusicEffects[1].enabled = true;
-        m_MusicEffects[1].rectTransform.DOShakeScale(2f, (Vector2)new Vector2(0.25f, 0.25f), 1, 90, true);
+        m_MusicEffects[1].rectTransform.DOShakeScale(2f, new Vector2(0.25f, 0.25f), 1, 90, true);
         m_MusicEffects[1].rectTransform.DOShakeRotation(2f, new Vector3(0, 0, 5), 1, 90, true);
 
         CoroutineManager.Instance.DelayTime(0.5f, () =>

@@ -28,7 +28,7 @@ public class OperationDrag : OperationBase, IDragHandler, IBeginDragHandler, IEn
 
     public bool m_FailedReverse = false;    //失败后是否恢复到拖动前的位置
 
-    protected Vector2 m_RegionPos;   //拖拽前的位置记录
+    protected Vector2 m_OriginPos;   //拖拽前的位置记录
 
     protected Vector2 m_Offset;  //父节点锚点为中心点时的偏移
 
@@ -50,7 +50,7 @@ public class OperationDrag : OperationBase, IDragHandler, IBeginDragHandler, IEn
         }
 
         m_StartDrag = true;
-        m_RegionPos = m_trans.anchoredPosition;
+        m_OriginPos = m_trans.anchoredPosition;
     }
 
     public virtual void OnDrag(PointerEventData eventData)
@@ -80,13 +80,13 @@ public class OperationDrag : OperationBase, IDragHandler, IBeginDragHandler, IEn
         }
         m_StartDrag = false;
 
-        if (ChargeSuccess())
+        if (CheckSuccess())
         {
             Execute();
         }
         else if (m_FailedReverse)
         {
-            m_trans.anchoredPosition = m_RegionPos;
+            m_trans.anchoredPosition = m_OriginPos;
             LevelManager.Instance.m_LevelNow.SendMessage(m_OperationName + "Reverse", null, SendMessageOptions.DontRequireReceiver);
         }
     }
@@ -117,7 +117,7 @@ public class OperationDrag : OperationBase, IDragHandler, IBeginDragHandler, IEn
     }
 
     //在合法拖拽范围
-    private bool ChargeSuccess()
+    private bool CheckSuccess()
     {
         int i = 0;
         for (; i < m_TargetPosMax.Length; i++)
