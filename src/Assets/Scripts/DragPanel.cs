@@ -21,8 +21,7 @@ public class DragPanel : MonoBehaviour, IDragHandler, IEndDragHandler {
     public void OnDrag(PointerEventData eventData)
     {
         if (!m_CanDrag) return;
-        Vector2 result = new Vector2(Clamp(m_Trans.anchoredPosition.x + eventData.delta.x * 2), 0);
-        m_Trans.anchoredPosition = result;
+        m_Trans.anchoredPosition = new Vector2(Clamp(m_Trans.anchoredPosition.x + eventData.delta.x * 2), 0);
     }
 
     public void OnEndDrag(PointerEventData eventData)

@@ -108,8 +108,7 @@ public class SoundManager : MonoBehaviour
 
     public void PlayEffect(string soundName)
     {
-        var m_SoundName = (SoundName)System.Enum.Parse(typeof(SoundName), soundName);
-        PlayEffect(m_SoundName);
+        PlayEffect((SoundName)System.Enum.Parse(typeof(SoundName), soundName));
     }
 
     /// <summary>

@@ -88,7 +88,7 @@ public class WindowManager : MonoBehaviour
     {
         if (!m_WindowDic.TryGetValue(Name, out var m_Window))
         {
-            return (T)null;
+            return null;
         }
         return (T)m_Window;
     }
